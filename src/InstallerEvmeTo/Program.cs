@@ -29,7 +29,9 @@ namespace InstallerEvmeTo
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             LicenceFileServices.CopyLicenseIfAvailable();
-            const string infoUrl = "https://updates.example/versionInfo/version.json";
+            // EVMETO_VERSION_URL points the installer at another update server.
+            string infoUrl = Environment.GetEnvironmentVariable("EVMETO_VERSION_URL")
+                ?? "https://updates.example/versionInfo/version.json";
 
             VersionInfo versionInfo = await _versionService.GetVersionInfoAsync(infoUrl);
 
