@@ -1,9 +1,10 @@
 /*
  * Runs the download and install steps for the forms and Program. DownloadAsync fetches one file
  * through DownloadService. It skips the fetch when a file already on disk matches its SHA-256 and
- * throws when the fresh copy does not match. InstallFromZipAsync then unpacks a package into the
- * target folder, records the folder and version in the registry, starts the app and removes the
- * cached zip.
+ * throws when the fresh copy does not match. InstallFromZipAsync then moves any current
+ * installation aside, unpacks a package into the target folder, records the folder and version in
+ * the registry, starts the app and removes the cached zip. When unpacking or starting fails, the
+ * previous installation is moved back.
  */
 using System;
 using System.IO;
@@ -88,9 +89,10 @@ public class InstallerService
     }
 
     /// <summary>
-    /// The order matters: the registry records the new version before the app starts. The zip is
-    /// deleted only after a successful start, so a start failure propagates and leaves the package
-    /// in the cache.
+    /// The order matters: the current installation is moved aside first, and the registry records
+    /// the new version before the app starts. A failure from unpacking to the start rolls the folder
+    /// back and propagates, so the zip is deleted only after a successful start and a failure
+    /// leaves the package in the cache.
     /// </summary>
     public async Task InstallFromZipAsync(VersionInfo versionInfo,
                                       string installPath,
@@ -104,24 +106,28 @@ public class InstallerService
         // overwrites them; files in subfolders keep their attributes.
         ClearFileAttributes(installPath);
 
-        _unzipService.Extract(zipFile,
-            installPath);
-
-        _traceService.Write("Extracting completed");
-
-        _shortcutService.CreateDesktopShortcut(installPath);
-
-        _installationService.SaveInstallation(
-            installPath,
-            versionInfo.LatestVersion);
-
         try
         {
+            _backupService.BackupCurrentInstallation(installPath);
+
+            _unzipService.Extract(zipFile,
+                installPath);
+
+            _traceService.Write("Extracting completed");
+
+            _shortcutService.CreateDesktopShortcut(installPath);
+
+            _installationService.SaveInstallation(
+                installPath,
+                versionInfo.LatestVersion);
+
             _traceService.Write("Starting installationPath:\n" + installPath + "\n");
             _runService.Start(installPath);
         }
         catch
         {
+            // Puts the moved-aside installation back; after a fresh install nothing is touched.
+            _rollbackService.RestoreBackup(installPath);
             throw;
         }
 
