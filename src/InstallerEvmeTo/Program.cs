@@ -23,8 +23,11 @@ namespace InstallerEvmeTo
 
         private static readonly VersionInfoService _versionService = new VersionInfoService();
 
+        // Main stays synchronous so that [STAThread] holds and the forms run on this STA thread;
+        // an await here would resume them on a thread-pool thread. It blocks on the tasks only
+        // before any form or message box exists, so no synchronization context can deadlock.
         [STAThread]
-        private static async Task Main()
+        private static void Main()
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
@@ -33,7 +36,7 @@ namespace InstallerEvmeTo
             string infoUrl = Environment.GetEnvironmentVariable("EVMETO_VERSION_URL")
                 ?? "https://updates.example/versionInfo/version.json";
 
-            VersionInfo versionInfo = await _versionService.GetVersionInfoAsync(infoUrl);
+            VersionInfo versionInfo = _versionService.GetVersionInfoAsync(infoUrl).GetAwaiter().GetResult();
 
             var installationStatus = _checkInstallationService.Check(versionInfo.LatestVersion);
 
@@ -62,9 +65,9 @@ namespace InstallerEvmeTo
             if (File.Exists(zipFile) &&
                 new HashService().Verify(zipFile, versionInfo.Sha256Windows))
             {
-                await WaitForApplicationExitAsync("EvmeTo");
+                WaitForApplicationExitAsync("EvmeTo").GetAwaiter().GetResult();
                 var installerService = new InstallerService();
-                await installerService.InstallFromZipAsync(versionInfo, installationStatus.StoredInstallPath, zipFile);
+                installerService.InstallFromZipAsync(versionInfo, installationStatus.StoredInstallPath, zipFile).GetAwaiter().GetResult();
             }
             
             else

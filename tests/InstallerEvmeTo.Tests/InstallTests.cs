@@ -1,7 +1,11 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
+using System.Web.Script.Serialization;
+using System.Windows.Forms;
 using EvmeTo.Installer.Services;
 using InstallerEvmeTo;
 using InstallerEvmeTo.Models;
@@ -14,16 +18,17 @@ public class InstallTests
         System.Environment.GetFolderPath(System.Environment.SpecialFolder.DesktopDirectory), "EvmeTo.lnk");
 
     [Fact]
-    public void ProgressForm_DownloadsVerifiesUnpacksRecordsStartsAndMakesShortcut()
+    public void Program_ShowsMainFormOnSTAThread_ThenDownloadsVerifiesUnpacksRecordsStartsAndMakesShortcut()
     {
         string installPath = Path.Combine(TestSupport.Reset(), "App");
         byte[] package = TestSupport.Package("1.0.0");
         byte[] installerExe = Encoding.ASCII.GetBytes("installer");
         byte[] helperExe = Encoding.ASCII.GetBytes("helper");
-        using var server = new TestSupport.Server(new Dictionary<string, byte[]>
+        var files = new Dictionary<string, byte[]>
         {
             ["EvmeTo-v1.0.0.zip"] = package, ["installer"] = installerExe, ["helper"] = helperExe,
-        });
+        };
+        using var server = new TestSupport.Server(files);
         var info = new VersionInfo
         {
             LatestVersion = "1.0.0",
@@ -32,10 +37,31 @@ public class InstallTests
             DownloadUrlHelper = server.BaseUrl + "helper", Sha256Helper = TestSupport.Sha256(helperExe),
         };
 
-        using (var form = new ProgressForm(info, installPath))
+        files["version.json"] = Encoding.UTF8.GetBytes(new JavaScriptSerializer().Serialize(info));
+        System.Environment.SetEnvironmentVariable("EVMETO_VERSION_URL", server.BaseUrl + "version.json");
+
+        // Started as the runtime starts it: on an STA thread only when the entry point carries
+        // [STAThread]. MainForm must run on one, since its Browse button opens a folder dialog.
+        var entryPoint = typeof(MainForm).Assembly.EntryPoint;
+        var program = new Thread(() => entryPoint.Invoke(null, null));
+        program.SetApartmentState(entryPoint.IsDefined(typeof(System.STAThreadAttribute), false) ? ApartmentState.STA : ApartmentState.MTA);
+        program.Start();
+        MainForm? mainForm = null;
+        for (int i = 0; i < 100 && mainForm == null; i++)
         {
-            form.ShowDialog();
+            Thread.Sleep(100);
+            mainForm = Application.OpenForms.OfType<MainForm>().FirstOrDefault();
         }
+        var apartment = ApartmentState.Unknown;
+        mainForm!.BeginInvoke(new System.Action(() =>
+        {
+            apartment = Thread.CurrentThread.GetApartmentState();
+            mainForm.Controls.Find("txtInstallFolder", true)[0].Text = installPath;
+            ((Button)mainForm.Controls.Find("btnInstall", true)[0]).PerformClick();
+        }));
+        program.Join();
+
+        Assert.Equal(ApartmentState.STA, apartment);
 
         Assert.Equal(installerExe, File.ReadAllBytes(AppFolders.InstallerExe));
         Assert.Equal(helperExe, File.ReadAllBytes(AppFolders.HelperExe));
