@@ -16,9 +16,10 @@ public sealed class BackupService
 
     public void BackupCurrentInstallation(string installationFolder)
     {
-        // Sibling path: for example C:\App becomes C:\App_backup. Keeping it on the same volume
-        // lets Directory.Move work, since it cannot move across volumes.
-        string backupFolder = installationFolder + BackupSuffix;
+        // Sibling path: for example C:\App, or C:\App\ with a trailing separator, becomes
+        // C:\App_backup. Keeping it on the same volume lets Directory.Move work, since it cannot
+        // move across volumes.
+        string backupFolder = installationFolder.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + BackupSuffix;
 
         _traceService.Write("Backup requested:\n" + installationFolder);
         _traceService.Write("Backup target:\n" + backupFolder);

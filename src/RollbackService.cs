@@ -13,7 +13,7 @@ public sealed class RollbackService
 
     public void RestoreBackup(string installationFolder)
     {
-        string backup = installationFolder + "_backup";
+        string backup = installationFolder.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + "_backup";
 
         if (!Directory.Exists(backup))
         {
