@@ -16,12 +16,8 @@ public sealed class RunService
     }
     public void Start(string installationFolder)
     {
-        // Path.Combine with a single argument returns it unchanged, so folder equals
-        // installationFolder.
-        string folder = Path.Combine(installationFolder);
-
         string exePath = Path.Combine(
-            folder,"EvmeTo.exe");
+            installationFolder,"EvmeTo.exe");
         _traceService.Write("Starting exePath:\n" + exePath + "\n");
 
         if (!File.Exists(exePath))
@@ -39,7 +35,7 @@ public sealed class RunService
             new ProcessStartInfo
             {
                 FileName = exePath,
-                WorkingDirectory = folder,
+                WorkingDirectory = installationFolder,
                 UseShellExecute = true
             });
 
