@@ -18,7 +18,7 @@ namespace InstallerEvmeTo.Services
         {
             string desktop = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
 
-            string temporaryFile = Path.Combine(installPath, "EvmeTo.exe");
+            string targetPath = Path.Combine(installPath, "EvmeTo.exe");
             string shortcutPath = Path.Combine(desktop, "EvmeTo.lnk");             
 
             Directory.CreateDirectory(desktop);
@@ -40,7 +40,7 @@ namespace InstallerEvmeTo.Services
 
             // LinkInfo: a 0x1C byte header, a VolumeID of a fixed drive with an empty label, the
             // null-terminated local base path and an empty common path suffix.
-            byte[] basePath = Encoding.Default.GetBytes(temporaryFile + "\0");
+            byte[] basePath = Encoding.Default.GetBytes(targetPath + "\0");
             const int headerSize = 0x1C, volumeIdSize = 0x11;
             writer.Write(headerSize + volumeIdSize + basePath.Length + 1);
             writer.Write(headerSize);
