@@ -26,7 +26,7 @@ namespace InstallerEvmeTo.Services
             // FileMode.Create replaces an existing shortcut.
             using var writer = new BinaryWriter(File.Open(shortcutPath, FileMode.Create));
 
-            // ShellLinkHeader, 0x4C bytes: size, CLSID, flags, attributes (normal file), three
+            // ShellLinkHeader, 0x4C bytes: size, CLSID, flags, attributes (archive), three
             // zero file times, size, icon index, show normal, hotkey and reserved fields.
             writer.Write(0x4C);
             writer.Write(LinkClsid.ToByteArray());
