@@ -66,8 +66,8 @@ namespace InstallerEvmeTo
                 // The same path that Program checks for a cached package on a later run.
                 string zipFile = UpdateFiles.GetZipPath(_versionInfo.LatestVersion);
 
-                var downloader = new DownloadPathService();
-                string windowsUrl = downloader.GetWindowsZipUrl(_versionInfo);    
+                var downloadPathService = new DownloadPathService();
+                string windowsUrl = downloadPathService.GetWindowsZipUrl(_versionInfo);    
 
                 await _installerService.DownloadAsync(
                     windowsUrl,
