@@ -29,7 +29,6 @@ namespace InstallerEvmeTo
             _uiDialogService = new UIDialogService();
 
             _installerService = new InstallerService();
-            _versionInfo = versionInfo;
         }
 
         private void btnBrowse_Click(object sender, EventArgs e)
