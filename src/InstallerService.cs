@@ -18,7 +18,7 @@ public class InstallerService
     private readonly TraceService _traceService;
     private readonly DownloadService _downloadService;
     private readonly HashService _hashService;
-    private readonly InstallationPathService _installationService;
+    private readonly InstallationPathService _installationPathService;
     private readonly BackupService _backupService;
     private readonly UnzipService _unzipService;
     private readonly RunService _runService;
@@ -33,7 +33,7 @@ public class InstallerService
         _traceService = TraceService.Instance;
         _downloadService = new DownloadService();
         _hashService = new HashService();
-        _installationService = new InstallationPathService();
+        _installationPathService = new InstallationPathService();
         _backupService = new BackupService();
         _unzipService = new UnzipService();
         _runService = new RunService();
@@ -117,7 +117,7 @@ public class InstallerService
 
             _shortcutService.CreateDesktopShortcut(installPath);
 
-            _installationService.SaveInstallation(
+            _installationPathService.SaveInstallation(
                 installPath,
                 versionInfo.LatestVersion);
 
