@@ -23,8 +23,7 @@ public static class AppFolders
     public static string Roaming => roamingBase;
 
     /// <summary>
-    /// Default folder used by UpdateFiles.GetZipPath; Program also builds the same cache path by
-    /// hand.
+    /// Default folder used by UpdateFiles.GetZipPath.
     /// </summary>
     public static string Cache => Path.Combine(localBase, "Cache");
     public static string Installer => Path.Combine(localBase, "Installer");

@@ -56,9 +56,8 @@ namespace InstallerEvmeTo
                 return;
             }
 
-            // Must stay equal to UpdateFiles.GetZipPath, which ProgressForm uses when it caches
-            // the package.
-            string zipFile = Path.Combine(AppFolders.Cache, $"EvmeTo-v{versionInfo.LatestVersion}.zip");
+            // The same path that ProgressForm uses when it caches the package.
+            string zipFile = UpdateFiles.GetZipPath(versionInfo.LatestVersion);
 
             // A package left from an earlier download is reused only when its SHA-256 matches the
             // manifest. This silent path installs into the stored folder without showing any form.
